@@ -102,8 +102,9 @@ namespace SplashScreen
 
         public void CloseAnimated()
         {
-            // The fade starts on the next tick; this has effect only once Shown has started the
+            // Stops the fade-in; the fade-out starts on the next tick, once Shown has started the
             // timer.
+            m_OpenTimer.Stop();
             m_CloseTimer.Interval = 20;
         }
 

@@ -54,7 +54,7 @@ namespace SplashScreen
 
         public static string SplashImageName
         {
-            get { return @"Image\Splash.gif"; }
+            get { return Path.Combine("Image", "Splash.gif"); }
         }
 
         private void MainForm_Load(object sender, EventArgs e)
