@@ -94,9 +94,8 @@ namespace SplashScreen
             if (m_Splashes.Count > 0)
                 return;
 
-            Screen[] screens = Screen.AllScreens;
             // One splash form per connected monitor.
-            foreach (var s in screens)
+            foreach (var s in Screen.AllScreens)
             {
                 var frm = new ImageForm(s);
                 frm.FormClosed += SplashFormClosed;
